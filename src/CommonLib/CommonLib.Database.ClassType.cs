@@ -1,0 +1,6 @@
+namespace CommonLib.Database {
+    internal enum ClassType {
+        CLASS,
+        STRUCT
+    }
+}
