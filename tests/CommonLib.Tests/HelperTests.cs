@@ -54,6 +54,12 @@ namespace CommonLib.Tests {
         }
 
         [Fact]
+        public void SeoulNowIsNineHoursAheadOfUtc() {
+            var offset = DateUtils.SeoulNow - DateTime.UtcNow;
+            Assert.InRange(offset.TotalMinutes, 9 * 60 - 1, 9 * 60 + 1);
+        }
+
+        [Fact]
         public void LoopMonthRangeCrossesTheYearEnd() {
             Assert.Equal(new[] { new DateTime(2024, 11, 15), new DateTime(2024, 12, 15), new DateTime(2025, 1, 15) },
                 DateUtils.LoopMonthRange(new DateTime(2024, 11, 15), new DateTime(2025, 1, 1)));
