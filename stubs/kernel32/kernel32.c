@@ -105,7 +105,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
                             const char *path) {
     char *data = read_all(path);
     struct place p;
-    const char *value = def ? def : "";
+    const char *value = def;
     long n = (long) strlen(value);
 
     find(data, section, key, &p);
@@ -114,10 +114,6 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
         n = p.line_end - p.value_start;
         while (n > 0 && (*value == ' ' || *value == '\t')) value++, n--;
         while (n > 0 && (value[n - 1] == ' ' || value[n - 1] == '\t' || value[n - 1] == '\r')) n--;
-    }
-    if (size <= 0) {
-        free(data);
-        return 0;
     }
     if (n > size - 1) n = size - 1;
     memcpy(ret, value, n);
