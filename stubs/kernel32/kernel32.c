@@ -38,10 +38,15 @@ static char *read_all(const char *path) {
     return data;
 }
 
+/* Moves s and e inward past the blanks around the text between them. */
+static void trim(const char **s, const char **e) {
+    while (*s < *e && (**s == ' ' || **s == '\t')) (*s)++;
+    while (*e > *s && ((*e)[-1] == ' ' || (*e)[-1] == '\t' || (*e)[-1] == '\r')) (*e)--;
+}
+
 /* Whether the text from s to e, less surrounding blanks, is name whatever its case. */
 static int same_name(const char *s, const char *e, const char *name) {
-    while (s < e && (*s == ' ' || *s == '\t')) s++;
-    while (e > s && (e[-1] == ' ' || e[-1] == '\t' || e[-1] == '\r')) e--;
+    trim(&s, &e);
     return (size_t) (e - s) == strlen(name) && strncasecmp(s, name, e - s) == 0;
 }
 
@@ -52,22 +57,23 @@ static void find(const char *data, const char *section, const char *key, struct 
     memset(p, 0, sizeof *p);
     while (*line) {
         const char *end = strchr(line, '\n');
-        const char *next, *t = line, *eq;
+        const char *next, *t = line, *te, *eq;
 
         if (!end) end = line + strlen(line);
         next = *end ? end + 1 : end;
-        while (t < end && (*t == ' ' || *t == '\t' || *t == '\r')) t++;
+        te = end;
+        trim(&t, &te);
 
-        if (t < end && *t == '[') {
-            const char *close = memchr(t, ']', end - t);
+        if (t < te && *t == '[') {
+            const char *close = memchr(t, ']', te - t);
             inside = close && same_name(t + 1, close, section);
             if (inside) p->has_section = 1;
-        } else if (inside && !p->has_key && (eq = memchr(t, '=', end - t)) && same_name(t, eq, key)) {
+        } else if (inside && !p->has_key && (eq = memchr(t, '=', te - t)) && same_name(t, eq, key)) {
             p->has_key = 1;
             p->value_start = eq + 1 - data;
             p->line_end = end - data;
         }
-        if (inside && t < end) p->section_end = next - data;
+        if (inside && t < te) p->section_end = next - data;
         line = next;
     }
 }
@@ -110,10 +116,11 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
 
     find(data, section, key, &p);
     if (p.has_key) {
+        const char *e = data + p.line_end;
+
         value = data + p.value_start;
-        n = p.line_end - p.value_start;
-        while (n > 0 && (*value == ' ' || *value == '\t')) value++, n--;
-        while (n > 0 && (value[n - 1] == ' ' || value[n - 1] == '\t' || value[n - 1] == '\r')) n--;
+        trim(&value, &e);
+        n = e - value;
     }
     if (n > size - 1) n = size - 1;
     memcpy(ret, value, n);
