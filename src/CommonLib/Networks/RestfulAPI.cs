@@ -126,7 +126,7 @@ namespace CommonLib.Networks {
         public static async Task<string> PostAsyncLegacy(string url, IDictionary<string, string> headers, IDictionary<string, string> formData) {
             try {
                 // x=value&y=value 형태로 조합
-                var formDataString = string.Join("&", formData.Select(kvp => kvp.Key + "=" + kvp.Value));
+                var formDataString = string.Join("&", formData.Select(kvp => WebUtility.UrlEncode(kvp.Key) + "=" + WebUtility.UrlEncode(kvp.Value)));
 
                 var dataBytes = Encoding.UTF8.GetBytes(formDataString);
 
