@@ -60,13 +60,9 @@ namespace CommonLib.Tests {
         }
 
         [Fact]
-        public void WrongPasswordFailsOnExecuteNotInTheConstructor() {
-            using (IDatabase db = new MariaDB(Server + "Pwd=wrong;")) {
-                Assert.Throws<InvalidOperationException>(() => db.Execute("SELECT 1"));
-            }
-            using (IDatabase db = new MySqlDB("Driver={MariaDB Unicode};" + Server + "Pwd=wrong;")) {
-                Assert.Throws<InvalidOperationException>(() => db.Execute("SELECT 1"));
-            }
+        public void WrongPasswordFailsInTheConstructor() {
+            Assert.Throws<InvalidOperationException>(() => new MariaDB(Server + "Pwd=wrong;"));
+            Assert.Throws<InvalidOperationException>(() => new MySqlDB("Driver={MariaDB Unicode};" + Server + "Pwd=wrong;"));
         }
     }
 }

@@ -25,7 +25,7 @@ namespace CommonLib.Databases {
         }
 
         public MariaDB(string connectionString) {
-            Connection(connectionString);
+            if (!Connection(connectionString)) throw new InvalidOperationException("MariaDB 에 연결하지 못했습니다.");
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace CommonLib.Databases {
         }
 
         public MySqlDB(string connectionString) {
-            Connection(connectionString);
+            if (!Connection(connectionString)) throw new InvalidOperationException("MySQL(ODBC) 에 연결하지 못했습니다.");
         }
 
         /// <summary>
