@@ -14,11 +14,19 @@ namespace CommonLib.Tests {
             Assert.Equal("value", value);
 
             Assert.False(cache.TryGetValue<string>("cache-test-never-added", out _));
+            Assert.False(cache.TryGetValue<int>("cache-test-never-added", out var number));
+            Assert.Equal(0, number);
+            Assert.Equal(0, cache.Get<int>("cache-test-never-added"));
 
             cache.Add("cache-test-short", "soon gone", DateTimeOffset.Now.AddSeconds(1));
             Assert.True(cache.TryGetValue<string>("cache-test-short", out _));
             Thread.Sleep(2500);
             Assert.False(cache.TryGetValue<string>("cache-test-short", out _));
+
+            // 다른 시간대로 준 만료 시각도 같은 순간으로 읽습니다.
+            cache.Add("cache-test-offset", 7, DateTimeOffset.Now.ToOffset(TimeSpan.FromHours(-10)).AddMinutes(1));
+            Assert.True(cache.TryGetValue<int>("cache-test-offset", out number));
+            Assert.Equal(7, number);
         }
     }
 }

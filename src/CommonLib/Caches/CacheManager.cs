@@ -18,17 +18,18 @@ namespace CommonLib.Caches {
                 absoluteExpiration = DateTimeOffset.Now.AddMinutes(10);
             }
 
-            cache.Insert(key, value, null, absoluteExpiration.DateTime, TimeSpan.Zero);
+            cache.Insert(key, value, null, absoluteExpiration.LocalDateTime, TimeSpan.Zero);
         }
 
         public T Get<T>(string key) {
-            return (T) cache.Get(key);
+            return (T) (cache.Get(key) ?? default(T));
         }
 
         public bool TryGetValue<T>(string key, out T value) {
-            value = (T)cache.Get(key);
+            var item = cache.Get(key);
+            value = (T)(item ?? default(T));
             
-            return value != null;
+            return item != null;
         }
 
         protected virtual void Dispose(bool disposing) {
