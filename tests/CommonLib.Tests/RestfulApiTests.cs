@@ -56,10 +56,8 @@ namespace CommonLib.Tests {
             Assert.Equal("GET|||", await RestfulAPI.GetLegacyAsync(_url));
             Assert.Equal("POST|application/json; charset=utf-8|t1|{\"a\":1}", await RestfulAPI.Post(_url, "{\"a\":1}", Headers));
             Assert.Equal("POST|application/json|t1|{\"b\":2}", await RestfulAPI.PostLegacy(_url, "{\"b\":2}", Headers));
-            Assert.Equal("POST|application/x-www-form-urlencoded|t1|x=1&y=2", await RestfulAPI.PostAsyncLegacy(_url, Headers,
-                new Dictionary<string, string> { ["x"] = "1", ["y"] = "2" }));
-            Assert.Equal("POST|application/x-www-form-urlencoded|t1|q=a%26b%3Dc+d%2B%ED%95%9C", await RestfulAPI.PostAsyncLegacy(_url, Headers,
-                new Dictionary<string, string> { ["q"] = "a&b=c d+한" }));
+            Assert.Equal("POST|application/x-www-form-urlencoded|t1|x=1&q=a%26b%3Dc+d%2B%ED%95%9C", await RestfulAPI.PostAsyncLegacy(_url, Headers,
+                new Dictionary<string, string> { ["x"] = "1", ["q"] = "a&b=c d+한" }));
             Assert.Equal("POST|application/json; charset=utf-8|t1|{\"c\":3}", await RestfulAPI.PostAsync(_url, "{\"c\":3}", Headers));
 
             await new RestfulAPI().PostAsync(_url, "{\"d\":4}");
