@@ -1,6 +1,4 @@
 using CommonLib.Extensions;
-using CommonLib.Utils;
-using System;
 
 namespace CommonLib.Database {
     internal class FieldNameConverter {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using CommonLib.Database;
 using CommonLib.Extensions;
 
@@ -15,7 +14,7 @@ namespace CommonLib.Databases {
         /// <param name="dr">데이터 리더</param>
         /// <param name="columnName">필드 명</param>
         /// <returns></returns>
-        private static bool IsDBNull(System.Data.IDataRecord dr, string columnName) {
+        private static bool IsDBNull(IDataRecord dr, string columnName) {
             return dr.IsDBNull(dr.GetOrdinal(columnName));
         }
 
@@ -25,7 +24,7 @@ namespace CommonLib.Databases {
         /// <typeparam name="T">매핑할 클래스 타입</typeparam>
         /// <param name="class">해당 클래스</param>
         /// <param name="dr">데이터 리더</param>
-        private static void SetFields<T>(ClassType classType, ref T @class, System.Data.IDataRecord dr) {
+        private static void SetFields<T>(ClassType classType, ref T @class, IDataRecord dr) {
             // 필드 정보 가져오기
             var fields = @class.GetType().GetFields().ToDictionary(x => x.Name.ToLower(), x => x);
 
@@ -69,7 +68,7 @@ namespace CommonLib.Databases {
         /// <typeparam name="T">매핑할 클래스 타입</typeparam>
         /// <param name="class">해당 클래스</param>
         /// <param name="dr">데이터 리더</param>
-        public static void SetFields<T>(T @class, System.Data.IDataRecord dr) {
+        public static void SetFields<T>(T @class, IDataRecord dr) {
             SetFields<T>(ClassType.CLASS, ref @class, dr);
         }
 
@@ -79,7 +78,7 @@ namespace CommonLib.Databases {
         /// <typeparam name="T">매핑할 구조체 타입</typeparam>
         /// <param name="class">해당 구조체</param>
         /// <param name="dr">데이터 리더</param>
-        public static void SetFieldsFromStruct<T>(ref T @struct, System.Data.IDataRecord dr) {
+        public static void SetFieldsFromStruct<T>(ref T @struct, IDataRecord dr) {
             SetFields<T>(ClassType.STRUCT, ref @struct, dr);
         }
 
@@ -89,7 +88,7 @@ namespace CommonLib.Databases {
         /// <typeparam name="T">매핑할 클래스 타입</typeparam>
         /// <param name="class">해당 클래스</param>
         /// <param name="dr">데이터 리더</param>
-        public static void SetProperties<T>(T @class, System.Data.IDataRecord dr) {
+        public static void SetProperties<T>(T @class, IDataRecord dr) {
             SetProperties<T>(@class, dr, '_');
         }
 

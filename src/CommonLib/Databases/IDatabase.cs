@@ -8,6 +8,6 @@ namespace CommonLib.Databases {
         long Execute(string query, SqlParameters[] sqlParameters);
         DataTable? GetDataTable(string query);
         DbDataReader? GetDataReader(string query);
-        DbDataReader? GetDataReader(string query, System.Data.CommandBehavior behavior);
+        DbDataReader? GetDataReader(string query, CommandBehavior behavior);
     }
 }

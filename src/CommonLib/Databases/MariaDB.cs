@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using System.Data.Odbc;
 using MySql.Data.MySqlClient;
 
 namespace CommonLib.Databases {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text;
-using File = System.IO.File;
 
 namespace CommonLib.Files {
     public class FileUtils {

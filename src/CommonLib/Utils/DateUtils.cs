@@ -64,7 +64,7 @@ namespace CommonLib.Utils {
         /// <param name="startDate">시작일</param>
         /// <param name="endDate">종료일</param>
         /// <returns></returns>
-        public static System.Collections.Generic.IEnumerable<DateTime> LoopMonthRange(DateTime startDate, DateTime endDate) {
+        public static IEnumerable<DateTime> LoopMonthRange(DateTime startDate, DateTime endDate) {
             var curDate = startDate;
 
             while (string.Compare(string.Format("{0:yyyyMM}", curDate), string.Format("{0:yyyyMM}", endDate)) <= 0) {
