@@ -33,7 +33,7 @@ namespace CommonLib.Logs {
 
         public static void Save(string text) {
             var method = new StackTrace().GetFrame(1).GetMethod();
-            var assembleName = method.ReflectedType.Assembly.GetName().Name; // Assemble
+            var assemblyName = method.ReflectedType.Assembly.GetName().Name; // Assembly Name
             var className = method.ReflectedType.Name; // Class Name
             var methodName = method.Name; // Method Name
 
@@ -43,7 +43,7 @@ namespace CommonLib.Logs {
             // 로그 추가
             var logData = new LogInfo {
                 Date = DateTime.Now,
-                AssemblyName = assembleName,
+                AssemblyName = assemblyName,
                 ClassName = className,
                 MethodName = methodName,
                 LogText = text
