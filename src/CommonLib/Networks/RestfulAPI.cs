@@ -24,14 +24,12 @@ namespace CommonLib.Networks {
         /// <returns></returns>
         public static async Task<string> GetLegacyAsync(string url) {
             return await Task.Run<string>(() => {
-                using (var httpClient = new HttpClient()) {
-                    // Get 값 가져오기
-                    var httpRequest = WebRequest.Create(url);
-                    //웹 정보 요청 방식 : GET
-                    httpRequest.Method = "GET";
+                // Get 값 가져오기
+                var httpRequest = WebRequest.Create(url);
+                //웹 정보 요청 방식 : GET
+                httpRequest.Method = "GET";
 
-                    using (var reader = new StreamReader(httpRequest.GetResponse().GetResponseStream())) return reader.ReadToEnd();
-                }
+                using (var reader = new StreamReader(httpRequest.GetResponse().GetResponseStream())) return reader.ReadToEnd();
             });
         }
 
