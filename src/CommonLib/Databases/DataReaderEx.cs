@@ -42,7 +42,7 @@ namespace CommonLib.Databases {
                 if (fieldName != null) {
                     // 해당 필드 정보 찾기
                     FieldInfo? fieldInfo;
-                    fields.TryGetValue(fieldName?.ToLower(), out fieldInfo);
+                    fields.TryGetValue(fieldName.ToLower(), out fieldInfo);
 
                     if (fieldInfo != null && !IsDBNull(dr, columnName)) {
                         var value = Convert.ChangeType(dr[columnName], fieldInfo.FieldType);
@@ -76,7 +76,7 @@ namespace CommonLib.Databases {
         ///     데이터리더(DataReader)의 필드에 해당하는 값들을 구조체 필드에 적용합니다.
         /// </summary>
         /// <typeparam name="T">매핑할 구조체 타입</typeparam>
-        /// <param name="class">해당 구조체</param>
+        /// <param name="struct">해당 구조체</param>
         /// <param name="dr">데이터 리더</param>
         public static void SetFieldsFromStruct<T>(ref T @struct, IDataRecord dr) {
             SetFields<T>(ClassType.STRUCT, ref @struct, dr);
@@ -116,7 +116,7 @@ namespace CommonLib.Databases {
                 if (fieldName != null) {
                     // 해당 속성 정보 찾기
                     PropertyInfo? propertyInfo;
-                    properties.TryGetValue(fieldName?.ToLower(), out propertyInfo);
+                    properties.TryGetValue(fieldName.ToLower(), out propertyInfo);
                     
                     if (propertyInfo != null && !IsDBNull(dr, columnName)) {
                         var value = Convert.ChangeType(dr[columnName], propertyInfo.PropertyType);
